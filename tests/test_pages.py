@@ -47,9 +47,10 @@ class GpiTest(unittest.TestCase):
     def test_newest_documents(self):
         page = get('GPI.aspx')
         items = re.findall(r'<a href="(t\d?\.aspx\?i=\d+)" target="_blank">(.*?)</a></td><td[^>]*>\((.*?)\)', page)
-        self.assertEqual(items[:4], [('t3.aspx?i=23', '区财政局二〇二三年工作总结', '12-20'), ('t2.aspx?i=22', '财政资金使用情况', '07-08'),
-                                     ('t.aspx?i=21', '关于公布二〇二三年度区级部....', '05-06'), ('t.aspx?i=18', '2024年第18号计划', '03-28')])
-        self.assertEqual([i[0] for i in items[4:]], ['t.aspx?i=%d' % i for i in range(17, 11, -1)])
+        self.assertEqual(items[:3], [('t3.aspx?i=23', '区财政局二〇二三年工作总结', '12-20'), ('t2.aspx?i=22', '财政资金使用情况', '07-08'),
+                                     ('t.aspx?i=21', '关于公布二〇二三年度区级部....', '05-06')])
+        self.assertEqual(items[4], ('t.aspx?i=18', '2024年第18号计划', '03-28'))
+        self.assertEqual([i[0] for i in items[3:]], ['t.aspx?i=%d' % i for i in [20, 18, 17, 16, 15, 14, 13]])
         self.assertEqual(page.count('<tr><td width="263"'), 5)
 
 
@@ -67,12 +68,12 @@ class GpiTest(unittest.TestCase):
         self.assertEqual(ids('askCode=YS'), [21])
 
     def test_search_by_column_and_its_sub_columns(self):
-        self.assertEqual(ids('columnId=2&page=2'), [3, 2, 1, 23, 21])
-        self.assertEqual(ids('columnId=1&docType=公民'), [23, 21])
+        self.assertEqual(ids('columnId=2&page=2'), [3, 2, 1, 23, 20, 21])
+        self.assertEqual(ids('columnId=1&docType=公民'), [23, 20, 21])
 
     def test_search_by_column_name_and_doc_type(self):
         self.assertEqual(ids('columnName=财政信息'), [22])
-        self.assertEqual(ids('docType=公民'), [23, 21])
+        self.assertEqual(ids('docType=公民'), [23, 20, 21])
 
     def test_search_pages(self):
         self.assertEqual(results('year=2024&deptId=1&keyword='), list(zip(range(1, 16), range(18, 3, -1))))
@@ -87,6 +88,18 @@ class GpiTest(unittest.TestCase):
         self.assertIn('<id>21</id><title>关于公布二〇二三年度区级部门预算执行情况和其他财政收支情况审计结果的公告</title>', page)
         self.assertIn('<keywords>预算审计</keywords><deptId>2</deptId><chanName>工作总结</chanName><Field6>YS-2023-01</Field6>', page)
         self.assertIn('function showRecordInfo_gpi(a)', get('gpi.js'))
+
+
+    def test_column_list_pages(self):
+        page = get('GPI_Search2.aspx?gpiid=3&dept=1')
+        self.assertIn('<h3>政府信息公开&gt;规划计划&gt;年度计划</h3>', page)
+        self.assertEqual(re.findall(r'<li><a href="t.aspx\?i=(\d+)"', page), [str(i) for i in range(18, 3, -1)])
+        self.assertIn('<a href="GPI_Search2.aspx?gpiid=3&amp;dept=1&amp;p=2">下一页</a>', page)
+        self.assertEqual(get('GPI_Search2.aspx?gpiid=3&dept=1&p=x'), page)
+        page = get('GPI_Search2.aspx?gpiid=3&dept=1&p=2')
+        self.assertEqual(re.findall(r'<li><a href="t.aspx\?i=(\d+)"', page), ['3', '2', '1'])
+        self.assertIn('<record><id>1</id><title>2024年第1号计划</title><pubtime>2024-03-11</pubtime><code>区政办发〔2024〕1号</code>', page)
+        self.assertEqual(re.findall(r'<li><a href="t.aspx\?i=(\d+)"', get('GPI_Search2.aspx?gpiid=4&dept=2')), ['23', '21'])
 
 
 if __name__ == '__main__':
