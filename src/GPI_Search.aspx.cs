@@ -38,7 +38,7 @@ public partial class GPI_Search : System.Web.UI.Page
             {
                 year = Convert.ToInt32(Request["year"]);
                 deptId = Convert.ToInt32(Request["deptId"]);
-                keyWord = Request["keyword"];
+                keyWord = Request["keyword"] ?? "";
                 if (keyWord != "")
                 {
                     if (cond == "")
@@ -91,7 +91,7 @@ public partial class GPI_Search : System.Web.UI.Page
                     }
                     else
                     {
-                        cond += " and d.RegionId='" + ConfigurationManager.ConnectionStrings["RegionId"].ConnectionString + "' and d.title like '" + ctitle.Replace("'", "''") + "'";
+                        cond += " and d.RegionId='" + ConfigurationManager.ConnectionStrings["RegionId"].ConnectionString + "' and d.title like '%" + ctitle.Replace("'", "''") + "%'";
                     }
 
                 }
@@ -103,7 +103,7 @@ public partial class GPI_Search : System.Web.UI.Page
                     }
                     else
                     {
-                        cond += " and d.RegionId='" + ConfigurationManager.ConnectionStrings["RegionId"].ConnectionString + "' and d.field6 like '" + askCode.Replace("'", "''") + "'";
+                        cond += " and d.RegionId='" + ConfigurationManager.ConnectionStrings["RegionId"].ConnectionString + "' and d.field6 like '%" + askCode.Replace("'", "''") + "%'";
                     }
                 }
             }

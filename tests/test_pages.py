@@ -59,6 +59,7 @@ class GpiTest(unittest.TestCase):
         self.assertEqual(ids('year=2023&deptId=2&keyword=预算'), [21])
         self.assertIn('<td style="background-color:#ffffff;color:#d30000">区审发〔2023〕8号</td>', page)
         self.assertEqual(ids('year=2024&deptId=0&keyword='), list(range(18, 3, -1)))
+        self.assertEqual(ids('year=2023&deptId=2'), [23, 22, 21])
         page = get('GPI_Search.aspx?year=0&deptId=0&keyword=')
         self.assertEqual(page.count('<tr'), 1)
         self.assertIn('序号', page)
@@ -66,6 +67,7 @@ class GpiTest(unittest.TestCase):
     def test_search_by_title_and_ask_code(self):
         self.assertEqual(ids('title=工作总结&askCode=ZJ-2023-03'), [23])
         self.assertEqual(ids('askCode=YS'), [21])
+        self.assertEqual(ids('year=2023&deptId=0&keyword=&title=总结&askCode=ZJ'), [23, 20])
 
     def test_search_by_column_and_its_sub_columns(self):
         self.assertEqual(ids('columnId=2&page=2'), [3, 2, 1, 23, 20, 21])
