@@ -162,7 +162,7 @@ public partial class GPI_Search : System.Web.UI.Page
             }
             
             int pageCount = 15;
-            int maxTtitleLen = 30;
+            int maxTitleLen = 30;
             // 获取其中指定条件的行
             sql = "select d.id, d.title, case when Year(d.times)>1950 then d.times else d.pubtime end as pubtime, isNull(t.field5, '') code, d.keywords, d.deptId, d.chanName, d.Field6 from " +
                   "document d left join Template01 t on d.id = t.id" +
@@ -194,9 +194,9 @@ public partial class GPI_Search : System.Web.UI.Page
                     catch
                     {
                     }
-                    if (title.Length > maxTtitleLen)
+                    if (title.Length > maxTitleLen)
                     {
-                        title = title.Substring(0, maxTtitleLen - 1) + "..";
+                        title = title.Substring(0, maxTitleLen - 1) + "..";
                     }
                     title = HttpUtility.HtmlEncode(title);
 
