@@ -270,8 +270,6 @@ public partial class GPI_Search : System.Web.UI.Page
 
             foreach (DataRow dr in dt.Rows)
             {
-                strTemp = "";
-
                 strReturnIds += strReturnIds == "" ? dr["id"] : "," + dr["id"];
 
                 strTemp = GetChildren_Column(Convert.ToInt32(dr["id"]));

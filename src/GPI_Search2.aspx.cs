@@ -37,7 +37,7 @@ public partial class _Default : System.Web.UI.Page
         {
             try
             {
-                pagei = Convert.ToInt32(Request["p"].ToString().Trim());
+                pagei = Convert.ToInt32(Request["p"].Trim());
             }
             catch { }
         }
@@ -57,7 +57,7 @@ public partial class _Default : System.Web.UI.Page
         {
             try
             {
-                deptId = Convert.ToInt32(HttpContext.Current.Request["dept"].ToString().Trim());
+                deptId = Convert.ToInt32(HttpContext.Current.Request["dept"].Trim());
             }
             catch { }
         }
